@@ -112,7 +112,7 @@ public class GamePlay : MonoBehaviour {
 		if(coinsToAdd == 0){
 			PlayerPrefs.SetInt("CoinsToAdd", 0);
 		}
-		PlayerPrefs.SetInt("CoinsToAdd", GetInterstitialPlusCoins() + 1);
+		PlayerPrefs.SetInt("CoinsToAdd", GetInterstitialPlusCoins() + coinsToAdd);
 	}
 	
 	public static int GetInterstitialPlusCoins(){

@@ -554,8 +554,9 @@ public class GeneralHandler : MonoBehaviour {
 		GamePlay.AddCoins (99);
 	}
 	/// <summary>
-	/// The reward is at least 20 coins. Each watch raises the next reward by 10 percent, truncated:
-	/// 20, 22, 24, 26. The run coin total also grows, so the game-over text is then rebuilt.
+	/// The reward is the bonus count, at least 20 coins. Each watch raises the bonus by 110 percent of
+	/// the reward, truncated: from a bonus of 0 the rewards are 20, 22, 46, 96. The run coin total
+	/// also grows, so the game-over text is then rebuilt.
 	/// </summary>
 	public void OnRewardedWasWatched(){
 		int coinstoadd = GamePlay.GetInterstitialPlusCoins ();
@@ -564,7 +565,7 @@ public class GeneralHandler : MonoBehaviour {
 		}
 		GamePlay.AddCoins (coinstoadd);
 		GamePlay.AddCurrentlyCollectedCoins (coinstoadd);
-		// The value stored is the next reward, and it is what the "(+n)" hint displays.
+		// The raised bonus is the next reward, and it is what the "(+n)" hint displays.
 		GamePlay.SetInterstitialPlusCoins ((int)(coinstoadd*1.1f));
 		GameEndGUIPostProcess ();
 	}
