@@ -13,7 +13,6 @@ using Xunit;
 public abstract class GameTest {
 
 	protected GameTest() {
-		Engine.Reset();
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "cargame-tests-prefs.txt");
 		PlayerPrefs.DeleteAll();
 		Everyplay.calls.Clear();
