@@ -225,7 +225,7 @@ public class CrossPromotion : MonoBehaviour {
 		GameObject.FindWithTag("Continue").GetComponent<CircleCollider2D>().enabled = false;
 		
 		appeared = true;
-		Instantiate (LoadingCrossPromo, new Vector3(Camera.main.transform.position.x, 0, -50), new Quaternion(0,0,0,0));
+		Instantiate (LoadingCrossPromo, new Vector3(Camera.main.transform.position.x, 0, -50), Quaternion.identity);
 		
 		GameObject.Find("Scripts").GetComponent<AppstoreHandler>().openAppInStore(crossPromoLink);
 		
@@ -242,7 +242,7 @@ public class CrossPromotion : MonoBehaviour {
 			Destroy(GameObject.FindWithTag("CrossPromo"));
 		}
 		Time.timeScale = 0;
-		Instantiate (TapToContinue, new Vector3(Camera.main.transform.position.x, 0, -50), new Quaternion(0,0,0,0));
+		Instantiate (TapToContinue, new Vector3(Camera.main.transform.position.x, 0, -50), Quaternion.identity);
 		while(!Input.GetMouseButtonDown(0)){
 			yield return null;
 		}

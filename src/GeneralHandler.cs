@@ -77,8 +77,8 @@ public class GeneralHandler : MonoBehaviour {
 		heyzapHandler=GameObject.FindWithTag("CrossPromotion").GetComponent<HeyZapHandler>();
 		RefreshSound();
 		
-		// The handler is added on every Start, so each scene load subscribes another instance to
-		// the static event.
+		// The handler is added on every Start and removed in OnDestroy, so only the current scene's
+		// instance stays subscribed to the static event.
 		Everyplay.ReadyForRecording += new Everyplay.ReadyForRecordingDelegate(OnReadyForRecording);
 		
 		Everyplay.StartRecording ();
@@ -88,12 +88,16 @@ public class GeneralHandler : MonoBehaviour {
 		GamePlay.SetIfVideoAvailable(enabled);
 	}
 	
+	void OnDestroy(){
+		Everyplay.ReadyForRecording -= new Everyplay.ReadyForRecordingDelegate(OnReadyForRecording);
+	}
+	
 	/// <summary>
 	/// The prefab is looked up from the stored current name, not carMarketName. The argument is
 	/// only saved afterwards, so the two must already agree when this is called.
 	/// </summary>
 	private void SetCar(string carMarketName){
-		GameObject playerCar = (GameObject)GameObject.Instantiate(GetCarByName(GamePlay.GetCurrentCarName()),new Vector3(-7.15f,2f,-2),new Quaternion(0,0,0,0));
+		GameObject playerCar = (GameObject)GameObject.Instantiate(GetCarByName(GamePlay.GetCurrentCarName()),new Vector3(-7.15f,2f,-2),Quaternion.identity);
 		GameObject.FindWithTag("GarbageCollector").GetComponent<CameraHandler>().SetCar(playerCar);
 		GamePlay.SetCurrentCarName(carMarketName);
 	}
@@ -132,13 +136,13 @@ public class GeneralHandler : MonoBehaviour {
 	private void CreateNewMapPart(float atX, int startingFromHeight){
 		GameObject newPart=null;
 		if(startingFromHeight==1){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom1[UnityEngine.Random.Range(0,MapPartsFrom1.Length)],new Vector3(atX,0,0),new Quaternion(0,0,0,0));
+			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom1[UnityEngine.Random.Range(0,MapPartsFrom1.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}else if(startingFromHeight==2){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom2[UnityEngine.Random.Range(0,MapPartsFrom2.Length)],new Vector3(atX,0,0),new Quaternion(0,0,0,0));
+			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom2[UnityEngine.Random.Range(0,MapPartsFrom2.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}else if(startingFromHeight==3){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom3[UnityEngine.Random.Range(0,MapPartsFrom3.Length)],new Vector3(atX,0,0),new Quaternion(0,0,0,0));
+			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom3[UnityEngine.Random.Range(0,MapPartsFrom3.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}else if(startingFromHeight==4){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom4[UnityEngine.Random.Range(0,MapPartsFrom4.Length)],new Vector3(atX,0,0),new Quaternion(0,0,0,0));
+			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom4[UnityEngine.Random.Range(0,MapPartsFrom4.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}
 		newPart.transform.SetParent(GameObject.FindWithTag("Map").transform);
 		// The next piece is chosen from the array for this height, so every MapRoad EndingHeight
@@ -186,7 +190,7 @@ public class GeneralHandler : MonoBehaviour {
 		if(LastCarObject!=null){
 			GameObject.Destroy(LastCarObject);
 		}
-		LastCarObject = (GameObject)GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),new Quaternion(0,0,0,0));
+		LastCarObject = (GameObject)GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),Quaternion.identity);
 		LastCarObject.transform.SetParent ( GameObject.FindWithTag("GarageObject").transform );
 		GameObject.FindWithTag("CarPrice").GetComponent<GUIText>().text = string.Empty;
 	}
@@ -211,7 +215,7 @@ public class GeneralHandler : MonoBehaviour {
         GameObject.FindWithTag("CarTitle").GetComponent<GUIText>().text = CurrentCar.GetComponent<CarDetails>().CarDisplayName;
         GameObject.FindWithTag("CarDetail1").GetComponent<GUIText>().text = "  " + CurrentCar.GetComponent<CarDetails>().CarSpecialty1;
         GameObject.FindWithTag("CarDetail2").GetComponent<GUIText>().text = "  " + CurrentCar.GetComponent<CarDetails>().CarSpecialty2;
-		LastCarObject = (GameObject)GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),new Quaternion(0,0,0,0));
+		LastCarObject = (GameObject)GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),Quaternion.identity);
 		LastCarObject.transform.SetParent ( GameObject.FindWithTag("GarageObject").transform );
 
 		if(GamePlay.isCarUnlocked(Cars[carNumber].GetComponent<CarDetails>().CarMarketName)){
@@ -274,7 +278,7 @@ public class GeneralHandler : MonoBehaviour {
 				watchposition.y-=2;
 				watchposition.z-=1;
 				if(GameObject.FindWithTag("GetMoreCoins")==null){
-					GameObject.Instantiate(GetMoreCoins,watchposition,new Quaternion(0,0,0,0));
+					GameObject.Instantiate(GetMoreCoins,watchposition,Quaternion.identity);
 				}
 			}
 		}
@@ -291,7 +295,7 @@ public class GeneralHandler : MonoBehaviour {
 		if(GameObject.FindWithTag("Continue")!=null){
 			GameObject.FindWithTag("Continue").GetComponent<SpriteRenderer>().sprite = Continue;
 		}
-		GameObject.Instantiate(GameEnd,new Vector3(Camera.main.transform.position.x,0f,-30),new Quaternion(0,0,0,0));
+		GameObject.Instantiate(GameEnd,new Vector3(Camera.main.transform.position.x,0f,-30),Quaternion.identity);
 		GameEndGUIPostProcess();
 	}
 
@@ -425,7 +429,7 @@ public class GeneralHandler : MonoBehaviour {
 						}
 					}
 					if(hit.collider.gameObject.tag=="Garage"){
-						GameObject.Instantiate(Garage,GameObject.FindWithTag("GameEnd").transform.position,new Quaternion(0,0,0,0));
+						GameObject.Instantiate(Garage,GameObject.FindWithTag("GameEnd").transform.position,Quaternion.identity);
 						GameObject.Destroy(GameObject.FindWithTag("GameEnd"));
 						GarageGUIPostProcess();
 						GameObject.FindWithTag("Continue").GetComponent<SpriteRenderer>().enabled = false;
@@ -459,13 +463,13 @@ public class GeneralHandler : MonoBehaviour {
 					// garage.
 					if(hit.collider.gameObject.tag=="Back"){
 						if(GameObject.FindWithTag("GarageObject")!=null){
-							GameObject.Instantiate(GameEnd, GameObject.FindWithTag("GarageObject").transform.position, new Quaternion(0,0,0,0));
+							GameObject.Instantiate(GameEnd, GameObject.FindWithTag("GarageObject").transform.position, Quaternion.identity);
 							GameEndGUIPostProcess();
 							GameObject.Destroy(GameObject.FindWithTag("GarageObject"));
 							GameObject.FindWithTag("Continue").GetComponent<SpriteRenderer>().enabled=true;
 							GameObject.FindWithTag("Continue").GetComponent<CircleCollider2D>().enabled = true;
 						}else{
-							GameObject.Instantiate(Garage,GameObject.FindWithTag("GetCoinsObject").transform.position,new Quaternion(0,0,0,0));
+							GameObject.Instantiate(Garage,GameObject.FindWithTag("GetCoinsObject").transform.position,Quaternion.identity);
 							GameObject.Destroy(GameObject.FindWithTag("GetCoinsObject"));
 							GarageGUIPostProcess();
 						}
@@ -497,7 +501,7 @@ public class GeneralHandler : MonoBehaviour {
 						LoadCar(GetCarNumber(CurrentCar.GetComponent<CarDetails>().CarMarketName)-1);
 					}
 					if(hit.collider.gameObject.tag=="GetCoins"){
-						GameObject.Instantiate(GetCoinsWindow, GameObject.FindWithTag("GarageObject").transform.position , new Quaternion(0,0,0,0));
+						GameObject.Instantiate(GetCoinsWindow, GameObject.FindWithTag("GarageObject").transform.position , Quaternion.identity);
 						GameObject.Destroy(GameObject.FindWithTag("GarageObject"));
 						if(heyzapHandler.IsInterstitialReady()){
 							GameObject.Find("VideoAdOff").GetComponent<SpriteRenderer>().enabled=false;
@@ -533,7 +537,7 @@ public class GeneralHandler : MonoBehaviour {
 		
 	}
 	public void OnPurchaseFailed(){
-		GameObject.Instantiate(PurchaseFailed,new Vector3(Camera.main.transform.position.x,0f,-90f),new Quaternion(0,0,0,0));
+		GameObject.Instantiate(PurchaseFailed,new Vector3(Camera.main.transform.position.x,0f,-90f),Quaternion.identity);
 	}
 	/// <summary>
 	/// Feedback is shown only while one of the menu windows is open. The coin window is recreated
@@ -544,9 +548,9 @@ public class GeneralHandler : MonoBehaviour {
 			if(GameObject.FindWithTag("GetCoinsObject")!=null){
 				Vector3 getcoinswinpos = GameObject.FindWithTag("GetCoinsObject").transform.position;
 				GameObject.Destroy(GameObject.FindWithTag("GetCoinsObject"));
-				GameObject.Instantiate(GetCoinsWindow,getcoinswinpos , new Quaternion(0,0,0,0));
+				GameObject.Instantiate(GetCoinsWindow,getcoinswinpos , Quaternion.identity);
 			}
-			GameObject.Instantiate(PurchaseVerified,new Vector3(Camera.main.transform.position.x,0f,-90f),new Quaternion(0,0,0,0));
+			GameObject.Instantiate(PurchaseVerified,new Vector3(Camera.main.transform.position.x,0f,-90f),Quaternion.identity);
 		}
 	}
 

@@ -31,6 +31,7 @@ public struct Vector3 {
 public struct Quaternion {
 	public float x, y, z, w;
 	public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+	public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 }
 
 public struct Color {
@@ -41,7 +42,7 @@ public struct Color {
 public class Object {
 	public string name;
 
-	public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, new Quaternion());
+	public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, Quaternion.identity);
 
 	/// <summary>Clones the whole hierarchy into the scene. Fields of the cloned components that point into the
 	/// original hierarchy point into the clone; Awake runs at once on the clone's scripts.</summary>
@@ -78,7 +79,7 @@ public class Object {
 		return copy;
 	}
 
-	/// <summary>Removes the object with its children at the end of the frame; null is ignored.</summary>
+	/// <summary>Removes the object with its children at the end of the frame, after their OnDestroy; null is ignored.</summary>
 	public static void Destroy(Object obj) {
 		if (obj is GameObject go) Engine.doomed.Add(go);
 	}
@@ -359,7 +360,7 @@ public static class Engine {
 
 	/// <summary>Drops every object, kept ones too, and clears the frame state.</summary>
 	public static void Reset() {
-		objects.Clear();
+		Drop(objects.ToList());
 		doomed.Clear();
 		touching.Clear();
 		sceneToLoad = null;
@@ -449,6 +450,7 @@ public static class Engine {
 	static IEnumerable<GameObject> Tree(GameObject o) => new[] { o }.Concat(o.transform.children.SelectMany(c => Tree(c.gameObject)));
 
 	static void Drop(List<GameObject> gone) {
+		foreach (MonoBehaviour script in Scripts(gone).ToList()) Call(script, "OnDestroy");
 		foreach (GameObject o in gone) {
 			o.transform.parent?.children.Remove(o.transform);
 			objects.Remove(o);
