@@ -23,7 +23,7 @@ public static class PlayFabClientAPI {
 	public static string LoggedInAs;
 
 	static Dictionary<string, string> Read(string file) => file == null || !File.Exists(file) ? null
-		: File.ReadLines(file).Where(l => l.Contains('=')).ToDictionary(l => l.Split('=', 2)[0].Trim(), l => l.Split('=', 2)[1].Trim());
+		: File.ReadLines(file).Where(l => l.Contains('=')).Select(l => l.Split('=', 2)).ToDictionary(p => p[0].Trim(), p => p[1].Trim());
 
 	public static bool IsClientLoggedIn() => LoggedInAs != null;
 

@@ -422,7 +422,7 @@ public static class Engine {
 			}
 		touching = now;
 
-		Drop(doomed.SelectMany(Tree).ToList());
+		Drop(doomed.SelectMany(Tree).Distinct().ToList());
 		doomed.Clear();
 		if (sceneToLoad != null) {
 			string name = sceneToLoad;
