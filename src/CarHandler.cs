@@ -72,7 +72,7 @@ public class CarHandler : MonoBehaviour {
 				
 			}
 			
-			GamePlay.UpdateCurrentDisctance(transform.position.x);
+			GamePlay.UpdateCurrentDistance(transform.position.x);
 		}
 	}
 }

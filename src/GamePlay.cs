@@ -30,7 +30,7 @@ public class GamePlay : MonoBehaviour {
 		else{PlayerPrefs.SetInt("SoundOn", 0);}
 	}
 
-	public static void UpdateCurrentDisctance(float newDistance){
+	public static void UpdateCurrentDistance(float newDistance){
 		// Called each frame with the car's x. The value is truncated on save, so 12.7 is stored as
 		// 12, and a negative x never passes the default 0.
 		if(PlayerPrefs.GetInt("CurrentDistance", 0) < newDistance){

@@ -437,7 +437,7 @@ public class GeneralHandler : MonoBehaviour {
 					}
 					if(hit.collider.gameObject.tag=="Leaderboard"){
 						GameObject.FindWithTag("CrossPromotion").GetComponent<Leaderboard>().ReportScore(GamePlay.GetTopDistance());
-						GameObject.FindWithTag("CrossPromotion").GetComponent<Leaderboard>().ShowLoaderboard();
+						GameObject.FindWithTag("CrossPromotion").GetComponent<Leaderboard>().ShowLeaderboard();
 					}
 					if(hit.collider.gameObject.tag=="Share"){
 						if(GamePlay.IsVideoSharingAvailable()){

@@ -15,7 +15,7 @@ public class Leaderboard : MonoBehaviour {
 		});
 	}
 	
-	public void ShowLoaderboard(){
+	public void ShowLeaderboard(){
 		Social.ShowLeaderboardUI();
 	}
 }
