@@ -97,7 +97,7 @@ public class GeneralHandler : MonoBehaviour {
 	/// only saved afterwards, so the two must already agree when this is called.
 	/// </summary>
 	private void SetCar(string carMarketName){
-		GameObject playerCar = (GameObject)GameObject.Instantiate(GetCarByName(GamePlay.GetCurrentCarName()),new Vector3(-7.15f,2f,-2),Quaternion.identity);
+		GameObject playerCar = GameObject.Instantiate(GetCarByName(GamePlay.GetCurrentCarName()),new Vector3(-7.15f,2f,-2),Quaternion.identity);
 		GameObject.FindWithTag("GarbageCollector").GetComponent<CameraHandler>().SetCar(playerCar);
 		GamePlay.SetCurrentCarName(carMarketName);
 	}
@@ -136,13 +136,13 @@ public class GeneralHandler : MonoBehaviour {
 	private void CreateNewMapPart(float atX, int startingFromHeight){
 		GameObject newPart=null;
 		if(startingFromHeight==1){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom1[UnityEngine.Random.Range(0,MapPartsFrom1.Length)],new Vector3(atX,0,0),Quaternion.identity);
+			newPart = GameObject.Instantiate(MapPartsFrom1[UnityEngine.Random.Range(0,MapPartsFrom1.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}else if(startingFromHeight==2){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom2[UnityEngine.Random.Range(0,MapPartsFrom2.Length)],new Vector3(atX,0,0),Quaternion.identity);
+			newPart = GameObject.Instantiate(MapPartsFrom2[UnityEngine.Random.Range(0,MapPartsFrom2.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}else if(startingFromHeight==3){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom3[UnityEngine.Random.Range(0,MapPartsFrom3.Length)],new Vector3(atX,0,0),Quaternion.identity);
+			newPart = GameObject.Instantiate(MapPartsFrom3[UnityEngine.Random.Range(0,MapPartsFrom3.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}else if(startingFromHeight==4){
-			newPart = (GameObject)GameObject.Instantiate(MapPartsFrom4[UnityEngine.Random.Range(0,MapPartsFrom4.Length)],new Vector3(atX,0,0),Quaternion.identity);
+			newPart = GameObject.Instantiate(MapPartsFrom4[UnityEngine.Random.Range(0,MapPartsFrom4.Length)],new Vector3(atX,0,0),Quaternion.identity);
 		}
 		newPart.transform.SetParent(GameObject.FindWithTag("Map").transform);
 		// The next piece is chosen from the array for this height, so every MapRoad EndingHeight
@@ -190,7 +190,7 @@ public class GeneralHandler : MonoBehaviour {
 		if(LastCarObject!=null){
 			GameObject.Destroy(LastCarObject);
 		}
-		LastCarObject = (GameObject)GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),Quaternion.identity);
+		LastCarObject = GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),Quaternion.identity);
 		LastCarObject.transform.SetParent ( GameObject.FindWithTag("GarageObject").transform );
 		GameObject.FindWithTag("CarPrice").GetComponent<GUIText>().text = string.Empty;
 	}
@@ -215,7 +215,7 @@ public class GeneralHandler : MonoBehaviour {
         GameObject.FindWithTag("CarTitle").GetComponent<GUIText>().text = CurrentCar.GetComponent<CarDetails>().CarDisplayName;
         GameObject.FindWithTag("CarDetail1").GetComponent<GUIText>().text = "  " + CurrentCar.GetComponent<CarDetails>().CarSpecialty1;
         GameObject.FindWithTag("CarDetail2").GetComponent<GUIText>().text = "  " + CurrentCar.GetComponent<CarDetails>().CarSpecialty2;
-		LastCarObject = (GameObject)GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),Quaternion.identity);
+		LastCarObject = GameObject.Instantiate(CurrentCar.GetComponent<CarDetails>().CarPicture,new Vector3(Camera.main.transform.position.x-2.2f,-0.33f,-45f),Quaternion.identity);
 		LastCarObject.transform.SetParent ( GameObject.FindWithTag("GarageObject").transform );
 
 		if(GamePlay.isCarUnlocked(Cars[carNumber].GetComponent<CarDetails>().CarMarketName)){
