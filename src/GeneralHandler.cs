@@ -383,9 +383,8 @@ public class GeneralHandler : MonoBehaviour {
 			if (Input.GetMouseButtonDown(0)){
 				Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				Vector2 mousePos2D = new Vector2(mousePos.x, mousePos.y);
-				Vector2 sourcePos = Vector2.zero;
 				
-				RaycastHit2D hit = Physics2D.Raycast(mousePos2D,sourcePos);
+				RaycastHit2D hit = Physics2D.Raycast(mousePos2D,Vector2.zero);
 				if(hit.collider != null){
 					if(hit.collider.gameObject.tag=="Continue"){
 						ProcessGameOver();
@@ -401,9 +400,8 @@ public class GeneralHandler : MonoBehaviour {
 				}
 				Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				Vector2 mousePos2D = new Vector2(mousePos.x, mousePos.y);
-				Vector2 sourcePos = Vector2.zero;
 				
-				RaycastHit2D hit = Physics2D.Raycast(mousePos2D,sourcePos);
+				RaycastHit2D hit = Physics2D.Raycast(mousePos2D,Vector2.zero);
 				if(hit.collider != null){
 					if(hit.collider.gameObject.tag=="Restart"){
 						ProcessRestart();
